@@ -39,6 +39,8 @@ public class CameraControll : MonoBehaviour{
       ry+=Time.deltaTime*30;
       rx=Mathf.Lerp(rx,-30,Time.deltaTime);
     }else if(Input.GetButton("Fire2")){
+      ry+=Input.GetAxis("Mouse X")*PlayerPrefs.GetFloat("Sencer",1);
+      rx-=Input.GetAxis("Mouse Y")*PlayerPrefs.GetFloat("Sencer",1);
     }
     rx=Mathf.Clamp(rx, -85, 85);
     Distance-=Input.GetAxis("Mouse ScrollWheel")*Time.deltaTime*800;

@@ -22,7 +22,9 @@ public class Creator : MonoBehaviour {
 	void Start(){
 		records = gameObject.AddComponent<Records> ();
 		records.userName = PlayerPrefs.GetString ("uname");
-		state = GameState.Creating;
+		state = PlayerPrefs.HasKey ("uname") ? GameState.Creating : GameState.Login;
+		Size = (int)PlayerPrefs.GetFloat ("Size", Size);
+		sen = PlayerPrefs.GetFloat ("Sencer", sen);
 		time = 0;
 		fps = 1f / Time.deltaTime;
 	}
@@ -76,6 +78,9 @@ public class Creator : MonoBehaviour {
 				newGame.RandomInter = -1;
 				state = GameState.Gaming;
 
+			}
+			if (GUILayout.Button ("Records")) {
+				state = GameState.Records;
 			}
 			GUILayout.EndHorizontal ();
 			GUILayout.EndArea ();

@@ -18,7 +18,7 @@ public class Records : MonoBehaviour {
         // The device id is sent as playerid and later used to colour this player's own entries
         // green.
         id = SystemInfo.deviceUniqueIdentifier;
-        userName = PlayerPrefs.GetString("name");
+        userName = PlayerPrefs.GetString("uname");
         Playtomic.Initialize("publicKey", "privateKey", "statisticURL");
     }
 
