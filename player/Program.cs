@@ -60,18 +60,18 @@ public static class Program {
         if (line.Length == 0 || line.StartsWith("#")) return;
         string[] words = line.Split(' ', 2);
         string rest = words.Length > 1 ? words[1] : "";
-        float[] n = Array.ConvertAll(words[0] == "mouse" || words[0] == "aim" || words[0] == "slide" ? rest.Split(' ') : new string[0], float.Parse);
+        float N(int i) => float.Parse(rest.Split(' ')[i]);
         switch (words[0]) {
         case "frames":
             for (int i = int.Parse(rest); i > 0 && !Application.quitRequested; i--) Application.RunFrame();
             break;
         case "click": GUI.Click(rest); break;
-        case "slide": GUI.Slide((int)n[0], n[1]); break;
+        case "slide": GUI.Slide((int)N(0), N(1)); break;
         case "type": GUI.Type(rest); break;
-        case "mouse": Input.mousePosition = new Vector3(n[0], n[1], 0); break;
+        case "mouse": Input.mousePosition = new Vector3(N(0), N(1), 0); break;
         case "aim":
             if (Camera.main == null) { output.WriteLine("no camera yet"); break; }
-            Vector3 p = Camera.main.WorldToScreenPoint(new Vector3(n[0], n[1], n[2]));
+            Vector3 p = Camera.main.WorldToScreenPoint(new Vector3(N(0), N(1), N(2)));
             Input.mousePosition = new Vector3(p.x, p.y, 0);
             break;
         case "press": Input.Press(rest); break;

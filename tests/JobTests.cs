@@ -110,6 +110,7 @@ public class JobTests {
         Run("slide 1 4", "frames 2");
         Assert.False(Shows("Button: Load"));
 
+        // The next run of the player reads the file again.
         PlayerPrefs.path = PlayerPrefs.path;
         Application.LoadScene(Program.BuildScene);
         Run("slide 1 3", "frames 2");

@@ -130,7 +130,7 @@ namespace UnityEngine {
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) {
             hitInfo = default;
             bool found = false;
-            foreach (var box in GameObject.all.SelectMany(g => g.components).OfType<BoxCollider>().ToList()) {
+            foreach (var box in GameObject.all.SelectMany(g => g.components).OfType<BoxCollider>()) {
                 Transform t = box.transform;
                 Quaternion inverse = Quaternion.Inverse(t.rotation);
                 Vector3 o = inverse * (ray.origin - t.position), d = inverse * ray.direction;
