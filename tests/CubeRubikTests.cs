@@ -36,14 +36,13 @@ public class CubeRubikTests {
         TurnLeftSlice();
         Creator.time = 12.5f;
         CubeRubik.SaveGame(3);
-        var saved = GameObject.FindGameObjectsWithTag("Player").ToDictionary(p => p.name, p => (p.transform.position, p.transform.forward, p.transform.right));
+        var saved = Play.Poses();
 
         Application.LoadScene(() => { });
         CubeRubik.Construct(3);
         Creator.time = 0;
         CubeRubik.LoadGame(3);
-        foreach (var p in GameObject.FindGameObjectsWithTag("Player"))
-            Assert.Equal(saved[p.name], (p.transform.position, p.transform.forward, p.transform.right));
+        Assert.Equal(saved, Play.Poses());
         Assert.Equal(12.5f, Creator.time);
         Assert.False(CubeRubik.TestWin());
     }

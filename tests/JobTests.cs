@@ -103,7 +103,7 @@ public class JobTests {
         Click("Save");
         float time = PlayerPrefs.GetFloat("save1_time_3");
         Assert.InRange(time, 0.4f, 0.6f);
-        var saved = GameObject.FindGameObjectsWithTag("Player").ToDictionary(p => p.name, p => (p.transform.position, p.transform.forward, p.transform.right));
+        var saved = Poses();
         Click("Menu");
         Run("frames 1");
         Assert.True(Shows("Button: Load"));
@@ -117,8 +117,7 @@ public class JobTests {
         Click("Load");
         UntilGaming();
         Assert.Equal(time, Creator.time);
-        foreach (var p in GameObject.FindGameObjectsWithTag("Player"))
-            Assert.Equal(saved[p.name], (p.transform.position, p.transform.forward, p.transform.right));
+        Assert.Equal(saved, Poses());
     }
 
     [Fact]

@@ -56,5 +56,9 @@ static class Play {
 
     public static Transform Piece(string name) => GameObject.Find(name).transform;
 
+    /// <summary>Every piece's position and facing, by name.</summary>
+    public static System.Collections.Generic.Dictionary<string, (Vector3, Vector3, Vector3)> Poses() =>
+        GameObject.FindGameObjectsWithTag("Player").ToDictionary(p => p.name, p => (p.transform.position, p.transform.forward, p.transform.right));
+
     public static Vector3[] Pieces() => GameObject.FindGameObjectsWithTag("Player").Select(p => p.transform.position).ToArray();
 }
