@@ -227,32 +227,32 @@ public class CubeRubik
         bool x = true;
         bool y = true;
         bool z = true;
-        // -1 marks the first sticker's value as not yet recorded.
-        int x0 = -1;
-        int y0 = -1;
-        int z0 = -1;
+        // null marks the first sticker's value as not yet recorded.
+        int? x0 = null;
+        int? y0 = null;
+        int? z0 = null;
         var res = GameObject.FindGameObjectsWithTag(tag);
         foreach (var o in res) {
             // Coordinates are compared on a 1/8-unit grid rather than as exact floats. A back-face
             // sticker at z=2.5 on a size-3 cube maps to 20.
-            int x1 = Mathf.FloorToInt(o.transform.position.x * 8);
-            if (x0 >= 0) {
+            int x1 = Mathf.RoundToInt(o.transform.position.x * 8);
+            if (x0 != null) {
                 if (x0 != x1) {
                     x = false;
                 }
             } else {
                 x0 = x1;
             }
-            int y1 = Mathf.FloorToInt(o.transform.position.y * 8);
-            if (y0 >= 0) {
+            int y1 = Mathf.RoundToInt(o.transform.position.y * 8);
+            if (y0 != null) {
                 if (y0 != y1) {
                     y = false;
                 }
             } else {
                 y0 = y1;
             }
-            int z1 = Mathf.FloorToInt(o.transform.position.z * 8);
-            if (z0 >= 0) {
+            int z1 = Mathf.RoundToInt(o.transform.position.z * 8);
+            if (z0 != null) {
                 if (z0 != z1) {
                     z = false;
                 }
