@@ -64,13 +64,6 @@ public class CubeRubik
     /// </summary>
     public static GameObject[,,] Construct(int size)
     {
-        var red = Color.red;
-        var dr = new Color(0.7f, 0.3f, 0.1f);
-        var wh = Color.white;
-        var ye = Color.yellow;
-        var gr = Color.green;
-        var bl = Color.blue;
-        var _shader = Shader.Find("Diffuse");
         var rMat = Resources.Load("Red", typeof(Material)) as Material;
         var drMat = Resources.Load("Orange", typeof(Material)) as Material;
         var whMat = Resources.Load("White", typeof(Material)) as Material;

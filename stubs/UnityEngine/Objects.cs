@@ -207,10 +207,6 @@ namespace UnityEngine {
         public Vector2 GetTextureOffset(string propertyName) => properties.TryGetValue(propertyName, out var v) && v is Vector2 o ? o : Vector2.zero;
     }
 
-    public class Shader : Object {
-        public static Shader Find(string name) => new Shader { name = name };
-    }
-
     public class GUISkin : Object { }
 
     public static class Resources {
