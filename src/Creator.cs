@@ -12,7 +12,7 @@ public class Creator : MonoBehaviour {
 	/// static so Controll can read and set it without holding a reference. A scene reload runs
 	/// Start again, which resets it.
 	/// </summary>
-	public static GameState state=0;
+	public static GameState state=GameState.Creating;
 	public int Size=3;
 	public float sen=1;
 	public float bg;
