@@ -10,7 +10,7 @@ public class Controll : MonoBehaviour {
 	GameObject[,,] cube;
 	Transform p1t;
 	Vector3 p1 = Vector3.zero;
-	Vector3 camVec = Vector3.zero;
+	Vector3 faceNormal = Vector3.zero;
 	Transform center;
 	Transform centerC;
 	Transform emp;
@@ -97,67 +97,67 @@ public class Controll : MonoBehaviour {
 							// drawn over the sticker.
 							p1t.position = p1r + hit.normal * 0.56f;
 							p1t.LookAt (p1r - hit.normal);
-							camVec = hit.normal;
+							faceNormal = hit.normal;
 						}else{
 							if(hit.transform == p1t){
 								p1 = Vector3.zero;
 								p1t.position = -Vector3.up*1000;
 							}else{
 								// Second click: the drag direction from the first point picks the
-								// slice and turn sign. The face normal saved in camVec decides
+								// slice and turn sign. The face normal saved in faceNormal decides
 								// which axes count, and opposite faces flip the sign so the slice
 								// follows the drag.
-								Vector3 dif2 = (hit.point - p1).normalized;
-								emp.LookAt(dif2);
+								Vector3 drag = (hit.point - p1).normalized;
+								emp.LookAt(drag);
 								//onSide 1
-								if(camVec.z < -0.7f){
+								if(faceNormal.z < -0.7f){
 									Debug.Log("Side1");
-									if(dif2.y < -0.5f){
+									if(drag.y < -0.5f){
 										StartCoroutine(rotateAroundRight(Mathf.RoundToInt(p1.x),true,-1));
-									}else if(dif2.y > 0.5f){
+									}else if(drag.y > 0.5f){
 										StartCoroutine(rotateAroundRight(Mathf.RoundToInt(p1.x),true,1));
-									}else if(dif2.x > 0.5f){
+									}else if(drag.x > 0.5f){
 										StartCoroutine(rotateAroundUp(Mathf.RoundToInt(p1.y),true,-1));
-									}else if(dif2.x < -0.5f){
+									}else if(drag.x < -0.5f){
 										StartCoroutine(rotateAroundUp(Mathf.RoundToInt(p1.y),true,1));
 									}
-								}else if(camVec.x > 0.7f){
+								}else if(faceNormal.x > 0.7f){
 									//onSide2
 									Debug.Log("Side2");
-									if(dif2.y < -0.5f){
+									if(drag.y < -0.5f){
 										StartCoroutine(rotateAroundForward(Mathf.RoundToInt(p1.z),true,-1));
-									}else if(dif2.y > 0.5f){
+									}else if(drag.y > 0.5f){
 										StartCoroutine(rotateAroundForward(Mathf.RoundToInt(p1.z),true,1));
-									}else if(dif2.z > 0.5f){
+									}else if(drag.z > 0.5f){
 										StartCoroutine(rotateAroundUp(Mathf.RoundToInt(p1.y),true,-1));
-									}else if(dif2.z < -0.5f){
+									}else if(drag.z < -0.5f){
 										StartCoroutine(rotateAroundUp(Mathf.RoundToInt(p1.y),true,1));
 									}
-								}else if(camVec.z > 0.7f){
+								}else if(faceNormal.z > 0.7f){
 									//onSide3
 									Debug.Log("Side3");
-									if(dif2.y < -0.5f){
+									if(drag.y < -0.5f){
 										StartCoroutine(rotateAroundRight(Mathf.RoundToInt(p1.x),true,1));
-									}else if(dif2.y > 0.5f){
+									}else if(drag.y > 0.5f){
 										StartCoroutine(rotateAroundRight(Mathf.RoundToInt(p1.x),true,-1));
-									}else if(dif2.x > 0.5f){
+									}else if(drag.x > 0.5f){
 										StartCoroutine(rotateAroundUp(Mathf.RoundToInt(p1.y),true,1));
-									}else if(dif2.x < -0.5f){
+									}else if(drag.x < -0.5f){
 										StartCoroutine(rotateAroundUp(Mathf.RoundToInt(p1.y),true,-1));
 									}
-								}else if(camVec.x < -0.7f){
+								}else if(faceNormal.x < -0.7f){
 									//onSide4
 									Debug.Log("Side4");
-									if(dif2.y < -0.5f){
+									if(drag.y < -0.5f){
 										StartCoroutine(rotateAroundForward(Mathf.RoundToInt(p1.z),true,1));
-									}else if(dif2.y > 0.5f){
+									}else if(drag.y > 0.5f){
 										StartCoroutine(rotateAroundForward(Mathf.RoundToInt(p1.z),true,-1));
-									}else if(dif2.z > 0.5f){
+									}else if(drag.z > 0.5f){
 										StartCoroutine(rotateAroundUp(Mathf.RoundToInt(p1.y),true,1));
-									}else if(dif2.z < -0.5f){
+									}else if(drag.z < -0.5f){
 										StartCoroutine(rotateAroundUp(Mathf.RoundToInt(p1.y),true,-1));
 									}
-								}else if(camVec.y > 0.1f){
+								}else if(faceNormal.y > 0.1f){
 									//onTop
 									if(emp.right.x > 0.7f){
 										StartCoroutine(rotateAroundRight(Mathf.RoundToInt(p1.x),true,1));
@@ -169,7 +169,7 @@ public class Controll : MonoBehaviour {
 									}else if(emp.right.z < -0.7f){
 										StartCoroutine(rotateAroundForward(Mathf.RoundToInt(p1.z),true,-1));
 									}		
-								}else if(camVec.y < 0.1f){
+								}else if(faceNormal.y < 0.1f){
 									//onBottom
 									if(emp.right.x > 0.7f){
 										StartCoroutine(rotateAroundRight(Mathf.RoundToInt(p1.x),true,-1));
@@ -210,8 +210,8 @@ public class Controll : MonoBehaviour {
 				// Wait for the previous turn to finish so two slices never share the pivot.
 				while (isLock)
 					yield return null;
-				int rnI = UnityEngine.Random.Range (0, 3);
-				switch (rnI) {
+				int axis = UnityEngine.Random.Range (0, 3);
+				switch (axis) {
 				case 0:
 					// Random.Range with int bounds excludes the max, giving slice 0..size-1 and
 					// direction 1 or -1.
@@ -232,22 +232,22 @@ public class Controll : MonoBehaviour {
 	}
 	bool isLock=false;
 	/// <summary>
-	/// Turns the x == right slice 90 degrees times mul around the pivot. dir true is a player move
-	/// at 180 degrees/s with sound; false is a silent shuffle move that speeds up with size. isLock
-	/// blocks input and shuffling until it ends.
+	/// Turns the pieces at x == slice 90 degrees times mul around the pivot. byPlayer true is a player
+	/// move at 180 degrees/s with sound; false is a silent shuffle move that speeds up with size.
+	/// isLock blocks input and shuffling until it ends.
 	/// </summary>
-	IEnumerator rotateAroundRight(int right,bool dir,int mul){
+	IEnumerator rotateAroundRight(int slice,bool byPlayer,int mul){
 		isLock = true;
 		center.localEulerAngles = Vector3.zero;
 		for (int j = 0; j < size; j++) {
 			for (int i = 0; i < size; i++) {
-				if(cube[right,j,i] != null)
-					cube[right,j,i].transform.parent = center;
+				if(cube[slice,j,i] != null)
+					cube[slice,j,i].transform.parent = center;
 			}
 		}
 		float rot=0;
 		while (rot < 90) {
-			if(dir){
+			if(byPlayer){
 				rot += Time.deltaTime*180;
 				// Volume is 0 at 0 and 90 degrees and full between 15 and 75 degrees: at rot 30,
 				// (45-15)/30 = 1.
@@ -265,8 +265,8 @@ public class Controll : MonoBehaviour {
 		yield return null;
 		for (int j = 0; j < size; j++) {
 			for (int i = 0; i < size; i++) {
-				if(cube[right,j,i] != null)
-					cube[right,j,i].transform.parent = null;
+				if(cube[slice,j,i] != null)
+					cube[slice,j,i].transform.parent = null;
 			}
 		}
 		center.localEulerAngles = Vector3.zero;
@@ -275,18 +275,18 @@ public class Controll : MonoBehaviour {
 		UpdateCels ();
 		isLock = false;
 	}
-	IEnumerator rotateAroundUp(int right,bool dir,int mul){
+	IEnumerator rotateAroundUp(int slice,bool byPlayer,int mul){
 		isLock = true;
 		center.localEulerAngles = Vector3.zero;
 		for (int j = 0; j < size; j++) {
 			for (int i = 0; i < size; i++) {
-				if(cube[j,right,i] != null)
-					cube[j,right,i].transform.parent = center;
+				if(cube[j,slice,i] != null)
+					cube[j,slice,i].transform.parent = center;
 			}
 		}
 		float rot=0;
 		while (rot < 90) {
-			if(dir){
+			if(byPlayer){
 				rot += Time.deltaTime*180;
 				moveSound.volume = Mathf.Clamp01((45 - Mathf.Abs(rot-45))/30);
 			}else{
@@ -300,26 +300,26 @@ public class Controll : MonoBehaviour {
 		yield return null;
 		for (int j = 0; j < size; j++) {
 			for (int i = 0; i < size; i++) {
-				if(cube[j,right,i] != null)
-					cube[j,right,i].transform.parent = null;
+				if(cube[j,slice,i] != null)
+					cube[j,slice,i].transform.parent = null;
 			}
 		}
 		center.localEulerAngles = Vector3.zero;
 		UpdateCels ();
 		isLock = false;
 	}
-	IEnumerator rotateAroundForward(int right,bool dir,int mul){
+	IEnumerator rotateAroundForward(int slice,bool byPlayer,int mul){
 		isLock = true;
 		center.localEulerAngles = Vector3.zero;
 		for (int j = 0; j < size; j++) {
 			for (int i = 0; i < size; i++) {
-				if(cube[j,i,right] != null)
-					cube[j,i,right].transform.parent = center;
+				if(cube[j,i,slice] != null)
+					cube[j,i,slice].transform.parent = center;
 			}
 		}
 		float rot=0;
 		while (rot < 90) {
-			if(dir){
+			if(byPlayer){
 				rot += Time.deltaTime*180;
 				moveSound.volume = Mathf.Clamp01((45 - Mathf.Abs(rot-45))/30);
 			}else{
@@ -333,8 +333,8 @@ public class Controll : MonoBehaviour {
 		yield return null;
 		for (int j = 0; j < size; j++) {
 			for (int i = 0; i < size; i++) {
-				if(cube[j,i,right] != null)
-					cube[j,i,right].transform.parent = null;
+				if(cube[j,i,slice] != null)
+					cube[j,i,slice].transform.parent = null;
 			}
 		}
 		center.localEulerAngles = Vector3.zero;
