@@ -45,10 +45,10 @@ public class CubeRubik
     public static void LoadGame(int size)
     {
         string save = PlayerPrefs.GetString("save1_" + size);
-        string[] allObjs = save.Split(new char[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries);
+        string[] records = save.Split(new char[] { ';' }, System.StringSplitOptions.RemoveEmptyEntries);
 
-        foreach (var obj in allObjs) {
-            string[] par = obj.Split(new char[] {':'}, System.StringSplitOptions.RemoveEmptyEntries);
+        foreach (var record in records) {
+            string[] par = record.Split(new char[] {':'}, System.StringSplitOptions.RemoveEmptyEntries);
             var tr = GameObject.Find(par[0]).transform;
             tr.position = new Vector3(float.Parse(par[1]), float.Parse(par[2]), float.Parse(par[3]));
             tr.eulerAngles = new Vector3(float.Parse(par[4]), float.Parse(par[5]), float.Parse(par[6]));
